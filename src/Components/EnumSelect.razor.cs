@@ -1,0 +1,71 @@
+using System;
+using System.Linq.Expressions;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.Extensions.Localization;
+using MudBlazor;
+
+namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Components;
+
+/// <summary>
+/// Renders a MudSelect listing every value of TEnum, each labelled from the localizer when one is
+/// set and by the enum name otherwise.
+/// </summary>
+public class EnumSelect<TEnum> : ComponentBase where TEnum : struct, Enum
+{
+    [Inject]
+    private IStringLocalizerFactory LocalizerFactory { get; set; }
+
+    [Parameter]
+    public string Label { get; set; } = string.Empty;
+
+    [Parameter]
+    public TEnum Value { get; set; }
+
+    [Parameter]
+    public EventCallback<TEnum> ValueChanged { get; set; }
+
+    [Parameter]
+    public Type ResourceType { get; set; }
+
+    private IStringLocalizer L;
+
+    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<MudSelect<TEnum>>(0);
+        builder.AddAttribute(1, "Label", (object?)Label);
+        builder.AddAttribute(2, "Value", (object?)Value);
+        builder.AddAttribute(3, "ValueChanged", (object?)EventCallback.Factory.Create<TEnum>(this, ValueChanged));
+        builder.AddAttribute(4, "For", (object?)(Expression<Func<TEnum>>)(() => Value));
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
+        {
+            foreach (var e in Enum.GetValues<TEnum>())
+            {
+                // Lookup key has the form "Enum:<type name>:<value name>", so a member Active of
+                // OrderStatus uses "Enum:OrderStatus:Active".
+                string key = $"Enum:{typeof(TEnum).Name}:{e}";
+                __builder2.OpenComponent<MudSelectItem<TEnum>>(6);
+                __builder2.AddAttribute(7, "Value", (object?)e);
+                __builder2.AddAttribute(8, "ChildContent", (RenderFragment)((__builder3) =>
+                {
+                    // Without a ResourceType the raw enum name is shown, as L stays null.
+                    __builder3.AddContent(9, L != null ? L[key].Value : e.ToString());
+                }));
+                __builder2.CloseComponent();
+            }
+        }));
+        builder.CloseComponent();
+    }
+
+    /// <summary>
+    /// The localizer is only replaced when ResourceType is set; clearing ResourceType later keeps
+    /// the previous localizer.
+    /// </summary>
+    protected override void OnParametersSet()
+    {
+        if (ResourceType != null)
+        {
+            L = LocalizerFactory.Create(ResourceType);
+        }
+    }
+}
