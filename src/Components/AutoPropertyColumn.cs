@@ -55,7 +55,7 @@ public class AutoPropertyColumn<T, TProperty> : PropertyColumn<T, TProperty>
                 if (value is bool boolValue)
                 {
                     __builder.OpenComponent<MudCheckBox<bool>>(0);
-                    __builder.AddComponentParameter(1, "Checked", boolValue);
+                    __builder.AddComponentParameter(1, "Value", boolValue);
                     __builder.AddComponentParameter(2, "ReadOnly", true);
                     __builder.AddComponentParameter(3, "Size", MudBlazor.Size.Small);
                     __builder.CloseComponent();

@@ -90,7 +90,7 @@ public class SharedDataGrid<T> : ComponentBase
             gridBuilder.AddComponentParameter(9, "MultiSelection", MultiSelection);
             gridBuilder.AddComponentParameter(10, "SelectOnRowClick", SelectOnRowClick);
             gridBuilder.AddComponentParameter(11, "SelectedItems", SelectedItems);
-            gridBuilder.AddComponentParameter(12, "SelectedItemsChanged", EventCallback.Factory.Create<HashSet<T>>(this, SelectedItemsChanged));
+            gridBuilder.AddComponentParameter(12, "SelectedItemsChanged", EventCallback.Factory.Create<HashSet<T>>(this, OnSelectedItemsChangedInternal));
             gridBuilder.AddComponentParameter(13, "SelectedItem", SelectedItem);
             gridBuilder.AddComponentParameter(14, "SelectedItemChanged", EventCallback.Factory.Create<T>(this, SelectedItemChanged));
             gridBuilder.AddComponentParameter(15, "ColumnResizeMode", ColumnResizeMode);

@@ -81,6 +81,8 @@ public class FirstLevelNavMenuItem : ComponentBase, IDisposable
                     content.CloseComponent();
                 }
             }));
+            builder.AddComponentParameter(13, "Expanded", IsSubMenuOpen);
+            builder.AddComponentParameter(14, "ExpandedChanged", EventCallback.Factory.Create<bool>(this, ToggleSubMenu));
             builder.CloseComponent();
         }
     }

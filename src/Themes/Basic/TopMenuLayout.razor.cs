@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Options;
 using Microsoft.JSInterop;
 using MudBlazor;
 using Volo.Abp.AspNetCore.Components.Web.Theming.Routing;
@@ -20,6 +21,7 @@ public partial class TopMenuLayout : LayoutComponentBase, IDisposable
     [Inject] private ICurrentTenant CurrentTenant { get; set; }
     [Inject] private IBrandingProvider BrandingProvider {get; set;}
     [Inject] private IJSRuntime JsRuntime { get; set; }
+    [Inject] private IOptions<AbpAspNetCoreComponentsWebOptions> AbpAspNetCoreComponentsWebOptions { get; set; }
 
     private ErrorBoundary? _errorBoundary;
 
@@ -96,6 +98,8 @@ public partial class TopMenuLayout : LayoutComponentBase, IDisposable
             var localStorageTheme = await JsRuntime.InvokeAsync<string>("localStorage.getItem", "Abp.MudBlazor.Theme");
             // Any stored value other than "dark", including a missing one, starts in light mode.
             _isDarkMode = localStorageTheme == "dark";
+            // The first render drew the defaults, so the values just read are drawn now.
+            StateHasChanged();
         }
 
         await base.OnAfterRenderAsync(firstRender);
@@ -137,6 +141,16 @@ public partial class TopMenuLayout : LayoutComponentBase, IDisposable
     {
         // Subscribed here and removed in Dispose, so the handler does not outlive the layout.
         NavigationManager.LocationChanged += OnLocationChanged;
+    }
+
+    /// <summary>
+    /// Mirrors RedirectToLogin: a Blazor Web App signs out on the server page, other runtimes at
+    /// the authentication route, client-side only under WebAssembly.
+    /// </summary>
+    private void LogOut()
+    {
+        var isBlazorWebApp = AbpAspNetCoreComponentsWebOptions.Value.IsBlazorWebApp;
+        NavigationManager.NavigateTo(isBlazorWebApp ? "Account/Logout" : "authentication/logout", isBlazorWebApp || JsRuntime is not IJSInProcessRuntime);
     }
 
     private void ToggleCollapse()
