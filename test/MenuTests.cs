@@ -1,4 +1,6 @@
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic;
 using Volo.Abp.UI.Navigation;
@@ -36,5 +38,18 @@ public class MenuTests : ThemeTestContext
         Assert.Equal(new[] { "home", "a", "b" }, menu.FindAll("a").Select(a => a.GetAttribute("href")));
         Assert.DoesNotContain("No url", menu.Markup);
         Assert.True(menu.Markup.IndexOf("Home") < menu.Markup.IndexOf("Group"));
+    }
+
+    [Fact]
+    public void Group_opens_on_click_and_closes_on_navigation()
+    {
+        var menu = Render<TopMenu>();
+        var group = menu.FindComponent<MudNavGroup>();
+
+        menu.Find(".mud-nav-group button").Click();
+        Assert.True(group.Instance.Expanded);
+
+        Get<NavigationManager>().NavigateTo("/home");
+        menu.WaitForAssertion(() => Assert.False(group.Instance.Expanded));
     }
 }
