@@ -25,7 +25,7 @@ public class LayoutTests : ThemeTestContext
         layout.FindComponent<MudSnackbarProvider>();
         layout.FindComponent<MudDialogProvider>();
         Assert.Contains("--mud-palette-primary: rgba(13,71,161,1)", layout.Markup);
-        Assert.Contains("M12 2C6.48", layout.Find(".mud-appbar .mud-menu svg").InnerHtml);
+        Assert.StartsWith("M12 2C6.48", layout.Find(".mud-appbar .mud-menu svg path").GetAttribute("d"));
 
         layout.Find(".mud-appbar .mud-menu button").Click();
         var items = layout.FindAll(".mud-menu-item").Select(i => i.TextContent.Trim()).ToList();
