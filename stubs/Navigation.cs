@@ -39,13 +39,6 @@ public class ApplicationMenuItem
 
 public class ApplicationMenu
 {
-    public ApplicationMenu(string name)
-    {
-        Name = name;
-    }
-
-    public string Name { get; }
-
     public List<ApplicationMenuItem> Items { get; } = new();
 }
 
@@ -90,7 +83,7 @@ public class MenuManager : IMenuManager, ITransientDependency
 
     public async Task<ApplicationMenu> GetMainMenuAsync()
     {
-        var menu = new ApplicationMenu("Main");
+        var menu = new ApplicationMenu();
         var context = new MenuConfigurationContext(menu, _serviceProvider);
         foreach (var contributor in _options.MenuContributors)
         {

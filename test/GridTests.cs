@@ -33,10 +33,10 @@ public class GridTests : ThemeTestContext
             .Add(g => g.MobileTemplate, Card)
             .Add(g => g.ToolbarContent, "<b>tools</b>")));
 
-    private static Func<GridState<Row>, Task<GridData<Row>>> Server(List<GridState<Row>> calls, int totalItems = 45) => state =>
+    private static Func<GridState<Row>, Task<GridData<Row>>> Server(List<GridState<Row>> calls) => state =>
     {
         calls.Add(state);
-        return Task.FromResult(new GridData<Row> { Items = Rows.Skip(state.Page * state.PageSize).Take(state.PageSize), TotalItems = totalItems });
+        return Task.FromResult(new GridData<Row> { Items = Rows.Skip(state.Page * state.PageSize).Take(state.PageSize), TotalItems = 45 });
     };
 
     [Fact]
