@@ -64,11 +64,13 @@ public class GridTests : ThemeTestContext
     {
         var grid = Render<MudDataGrid<Row>>(p => p
             .Add(g => g.Items, Rows.Take(1))
-            .Add(g => g.Columns, Column(r => r.Total, ("Format", "N2"), ("CellStyle", "color: red"), ("Culture", new System.Globalization.CultureInfo("en-US")), ("Sortable", true))));
+            .Add(g => g.Columns, Column(r => r.Total, ("Format", "N2"), ("CellStyle", "color: red"), ("Culture", new System.Globalization.CultureInfo("en-US")), ("Sortable", true))
+                + Column(r => r.Paid, ("CellTemplate", (RenderFragment<CellContext<Row>>)(c => b => b.AddContent(0, c.Item.Paid ? "paid" : "due"))))));
 
         var cell = grid.Find("tbody td");
         Assert.Equal("1,234,567.50", cell.TextContent.Trim());
         Assert.Equal("color: red;", cell.GetAttribute("style"));
+        Assert.Equal("paid", grid.FindAll("tbody td")[1].TextContent.Trim());
         Assert.True(grid.FindComponent<AutoPropertyColumn<Row, decimal>>().Instance.Sortable);
     }
 

@@ -48,7 +48,7 @@ public class AutoPropertyColumn<T, TProperty> : PropertyColumn<T, TProperty>
                 Style = "text-align: center;";
             }
 
-            CellTemplate = (CellContext<T> context) => (__builder) => {
+            CellTemplate ??= (CellContext<T> context) => (__builder) => {
                 var value = _cellValueGetter(context.Item);
                 // A null value on a bool? property renders an empty cell rather than an unchecked
                 // box.
