@@ -75,6 +75,8 @@ public class FormTests : ThemeTestContext
         Assert.Same(Customers[2], bySearch.FindComponent<MudAutocomplete<Customer>>().Instance.Value);
         await bySearch.FindComponent<MudAutocomplete<Customer>>().Instance.SearchFunc("ho", default);
         Assert.Equal(new[] { "", "ho" }, searches);
+        bySearch.Render(p => p.Add(l => l.Value, 1));
+        Assert.Same(Customers[0], bySearch.FindComponent<MudAutocomplete<Customer>>().Instance.Value);
 
         var itself = Render<SharedLookupSelect<string, string>>(p => p.Add(l => l.Value, "Hoa Sen"));
         Assert.Equal("Hoa Sen", itself.FindComponent<MudAutocomplete<string>>().Instance.Value);

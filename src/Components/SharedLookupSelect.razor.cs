@@ -116,7 +116,7 @@ public class SharedLookupSelect<TItem, TValue> : ComponentBase
             {
                 _selectedItem = Items.FirstOrDefault(i => EqualityComparer<TValue>.Default.Equals(ItemValueFunc(i), Value));
             }
-            else if (SearchFunc != null && _selectedItem == null)
+            else if (SearchFunc != null && (_selectedItem == null || !EqualityComparer<TValue>.Default.Equals(ItemValueFunc(_selectedItem), Value)))
             {
                 // If we only have search, we might need to fetch this specific item
                 try
