@@ -49,6 +49,16 @@ public class ChipTests : ThemeTestContext
     }
 
     [Fact]
+    public void Success_keywords_inside_other_words_do_not_mark_success()
+    {
+        Assert.Equal(Color.Error, Chip("ValidationError", p => { }).Color);
+        Assert.Equal(Color.Error, Chip("Cancellation", p => { }).Color);
+        var unavailable = Chip("Unavailable", p => { });
+        Assert.Equal((Color.Default, ""), (unavailable.Color, unavailable.Icon));
+        Assert.Equal(Color.Success, Chip("On", p => { }).Color);
+    }
+
+    [Fact]
     public void Text_tries_prefix_then_enum_type_then_plain_status_then_raw_value()
     {
         Action<ComponentParameterCollectionBuilder<SharedStatusChip>> localized = p => p.Add(c => c.ResourceType, typeof(TestResource));

@@ -180,15 +180,17 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Components
             var statusStr = Status.ToString()?.ToLower() ?? string.Empty;
 
             // Check for success patterns
-            if (!statusStr.Contains("inactive") &&
+            if (!statusStr.Contains("inactive") && !statusStr.Contains("unavailable") &&
                 (statusStr.Contains("active") || statusStr.Contains("success") ||
                 statusStr.Contains("complete") || statusStr.Contains("approved") ||
                 statusStr.Contains("available") || statusStr.Contains("true") ||
-                statusStr.Contains("on") || statusStr.Contains("instock")))
+                statusStr == "on" || statusStr.Contains("instock")))
             {
-                // Reached only when the lowercased status lacks "inactive" but holds a success
-                // keyword. The exclusion matters because "inactive" contains "active", so
-                // "Inactive" falls through to the error branch.
+                // Reached only when the lowercased status lacks "inactive" and "unavailable" but
+                // holds a success keyword or is exactly "on". The exclusions matter because
+                // "inactive" contains "active" and "unavailable" contains "available", so both fall
+                // through to the later branches; "on" is matched whole because words such as
+                // "cancellation" contain it.
                 return MudBlazor.Color.Success;
             }
 
@@ -262,7 +264,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Components
             var statusStr = Status.ToString()?.ToLower() ?? string.Empty;
 
             // Maps Status strings to icon SVG
-            if (!statusStr.Contains("inactive") &&
+            if (!statusStr.Contains("inactive") && !statusStr.Contains("unavailable") &&
                 (statusStr.Contains("active") || statusStr.Contains("success") ||
                 statusStr.Contains("complete") || statusStr.Contains("approved") ||
                 statusStr.Contains("available") || statusStr.Contains("true")))
