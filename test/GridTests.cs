@@ -1,6 +1,7 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
+using MudBlazor.Services;
 using Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Components;
 using Xunit;
 
@@ -153,6 +154,32 @@ public class GridTests : ThemeTestContext
 
         Assert.Equal(2, grid.FindAll(".card").Count);
         Assert.Empty(grid.FindComponents<MudProgressLinear>());
+    }
+
+    [Fact]
+    public async Task SharedDataGrid_follows_the_window_across_the_breakpoint()
+    {
+        SetWindowWidth(400);
+        var grid = RenderGrid(p => p.Add(g => g.Items, Rows));
+        grid.WaitForAssertion(() => Assert.Equal(10, grid.FindAll(".card").Count));
+
+        await Resize(grid, 1400, Breakpoint.Lg);
+        grid.WaitForAssertion(() => Assert.Contains("1-10 of 23", grid.Find(".mud-table-pagination").TextContent));
+
+        await Resize(grid, 400, Breakpoint.Xs);
+        grid.WaitForAssertion(() => Assert.Equal(10, grid.FindAll(".card").Count));
+        Assert.Equal(3, grid.FindComponent<MudPagination>().Instance.Count);
+    }
+
+    /// <summary>
+    /// Reports a new window size as the browser's resize listener does.
+    /// </summary>
+    private Task Resize(IRenderedComponent<SharedDataGrid<Row>> grid, int width, Breakpoint breakpoint)
+    {
+        var listener = JSInterop.Invocations["mudResizeListenerFactory.listenForResize"].Last();
+        var service = Get<IBrowserViewportService>();
+        var raise = service.GetType().GetMethod("RaiseOnResized")!;
+        return grid.InvokeAsync(() => (Task)raise.Invoke(service, new object[] { new BrowserWindowSize { Width = width, Height = 900 }, breakpoint, listener.Arguments[2]! })!);
     }
 
     [Fact]

@@ -53,6 +53,7 @@ public class SharedDataGrid<T> : ComponentBase
     [Parameter] public EventCallback<T> SelectedItemChanged { get; set; }
 
     private bool _isMobile;
+    private bool _breakpointRead;
 
     /// <summary>
     /// Every reference capture re-raises DataGridChanged so a parent bound to DataGrid receives the
@@ -188,6 +189,7 @@ public class SharedDataGrid<T> : ComponentBase
             }));
             mobileBuilder.CloseComponent();
         }));
+        builder.AddComponentParameter(59, "HiddenChanged", EventCallback.Factory.Create<bool>(this, OnMobileHiddenChanged));
         builder.CloseComponent();
     }
 
@@ -217,6 +219,7 @@ public class SharedDataGrid<T> : ComponentBase
                 // Breakpoint.Sm and smaller count as mobile, matching the SmAndDown breakpoint
                 // that hides the grid.
                 _isMobile = breakpoint <= Breakpoint.Sm;
+                _breakpointRead = true;
 
                 if (_isMobile)
                 {
@@ -269,6 +272,30 @@ public class SharedDataGrid<T> : ComponentBase
             {
                 _items = Items;
             }
+        }
+    }
+
+    /// <summary>
+    /// After the first breakpoint read, the card view's MudHidden reports each time the window
+    /// crosses the breakpoint, so the flag follows it: the cards start again at their first page
+    /// and the grid gets the whole static list back.
+    /// </summary>
+    private async Task OnMobileHiddenChanged(bool hidden)
+    {
+        if (!_breakpointRead || _isMobile == !hidden)
+        {
+            return;
+        }
+
+        _isMobile = !hidden;
+        _currentPage = 0;
+        if (_isMobile && OnServerData != null)
+        {
+            await LoadDataManual();
+        }
+        else
+        {
+            OnParametersSet();
         }
     }
 
