@@ -346,10 +346,16 @@ public class SharedDataGrid<T> : ComponentBase
             PageSize = 10
         };
 
-        await HandleServerData(state);
-
-        _loading = false;
-        StateHasChanged();
+        try
+        {
+            await HandleServerData(state);
+        }
+        finally
+        {
+            // A failed load still stops the progress bar; the error goes on to the caller.
+            _loading = false;
+            StateHasChanged();
+        }
     }
 
     private bool _loading = false;
