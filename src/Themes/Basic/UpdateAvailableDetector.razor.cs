@@ -7,11 +7,12 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic
     /// <summary>
     /// Shows a floating reload button once script reports a new app version.
     /// </summary>
-    public class UpdateAvailableDetector : ComponentBase
+    public class UpdateAvailableDetector : ComponentBase, IDisposable
     {
         [Inject] private IJSRuntime _jsRuntime { get; set; } = default!;
 
         private bool _newVersionAvailable;
+        private DotNetObjectReference<UpdateAvailableDetector>? _objectReference;
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
@@ -46,7 +47,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic
             // OnUpdateAvailable by that name.
             await _jsRuntime.InvokeAsync<object>(
                 "registerForUpdateAvailableNotification",
-                DotNetObjectReference.Create(this),
+                _objectReference = DotNetObjectReference.Create(this),
                 nameof(OnUpdateAvailable));
         }
 
@@ -60,6 +61,14 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic
             _newVersionAvailable = true;
             StateHasChanged();
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Releases the reference handed to script, so a removed detector is not kept alive by it.
+        /// </summary>
+        public void Dispose()
+        {
+            _objectReference?.Dispose();
         }
     }
 }
