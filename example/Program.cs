@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Http.HttpResults;
 using MudBlazorTheme.Example;
 using Volo.Abp;
-using Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
@@ -20,8 +19,7 @@ app.UseAntiforgery();
 app.MapStaticAssets();
 app.MapAccountEndpoints();
 app.MapRazorComponents<HostPage>()
-    .AddInteractiveServerRenderMode()
-    .AddAdditionalAssemblies(typeof(AbpAspNetCoreComponentsWebMudBlazorThemeModule).Assembly);
+    .AddInteractiveServerRenderMode();
 // An address no page holds still gets the host document, so the theme's router shows its
 // not-found text inside the layout.
 app.MapFallback(() => new RazorComponentResult<HostPage>());
