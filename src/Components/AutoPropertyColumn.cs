@@ -48,17 +48,17 @@ public class AutoPropertyColumn<T, TProperty> : PropertyColumn<T, TProperty>
                 Style = "text-align: center;";
             }
 
-            CellTemplate ??= (CellContext<T> context) => (__builder) => {
+            CellTemplate ??= (CellContext<T> context) => builder => {
                 var value = _cellValueGetter(context.Item);
                 // A null value on a bool? property renders an empty cell rather than an unchecked
                 // box.
                 if (value is bool boolValue)
                 {
-                    __builder.OpenComponent<MudCheckBox<bool>>(0);
-                    __builder.AddComponentParameter(1, "Value", boolValue);
-                    __builder.AddComponentParameter(2, "ReadOnly", true);
-                    __builder.AddComponentParameter(3, "Size", MudBlazor.Size.Small);
-                    __builder.CloseComponent();
+                    builder.OpenComponent<MudCheckBox<bool>>(0);
+                    builder.AddComponentParameter(1, "Value", boolValue);
+                    builder.AddComponentParameter(2, "ReadOnly", true);
+                    builder.AddComponentParameter(3, "Size", MudBlazor.Size.Small);
+                    builder.CloseComponent();
                 }
             };
         }

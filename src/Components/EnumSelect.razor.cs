@@ -30,28 +30,28 @@ public class EnumSelect<TEnum> : ComponentBase where TEnum : struct, Enum
 
     private IStringLocalizer L;
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudSelect<TEnum>>(0);
-        builder.AddAttribute(1, "Label", (object?)Label);
-        builder.AddAttribute(2, "Value", (object?)Value);
-        builder.AddAttribute(3, "ValueChanged", (object?)EventCallback.Factory.Create<TEnum>(this, ValueChanged));
-        builder.AddAttribute(4, "For", (object?)(Expression<Func<TEnum>>)(() => Value));
-        builder.AddAttribute(5, "ChildContent", (RenderFragment)((RenderTreeBuilder __builder2) =>
+        builder.AddAttribute(1, "Label", Label);
+        builder.AddAttribute(2, "Value", Value);
+        builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<TEnum>(this, ValueChanged));
+        builder.AddAttribute(4, "For", (Expression<Func<TEnum>>)(() => Value));
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)(optionsBuilder =>
         {
             foreach (var e in Enum.GetValues<TEnum>())
             {
                 // Lookup key has the form "Enum:<type name>:<value name>", so a member Active of
                 // OrderStatus uses "Enum:OrderStatus:Active".
                 string key = $"Enum:{typeof(TEnum).Name}:{e}";
-                __builder2.OpenComponent<MudSelectItem<TEnum>>(6);
-                __builder2.AddAttribute(7, "Value", (object?)e);
-                __builder2.AddAttribute(8, "ChildContent", (RenderFragment)((__builder3) =>
+                optionsBuilder.OpenComponent<MudSelectItem<TEnum>>(6);
+                optionsBuilder.AddAttribute(7, "Value", e);
+                optionsBuilder.AddAttribute(8, "ChildContent", (RenderFragment)(labelBuilder =>
                 {
                     // Without a ResourceType the raw enum name is shown, as L stays null.
-                    __builder3.AddContent(9, L != null ? L[key].Value : e.ToString());
+                    labelBuilder.AddContent(9, L != null ? L[key].Value : e.ToString());
                 }));
-                __builder2.CloseComponent();
+                optionsBuilder.CloseComponent();
             }
         }));
         builder.CloseComponent();

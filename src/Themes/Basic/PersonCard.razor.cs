@@ -6,6 +6,7 @@ using Volo.Abp.ObjectExtending;
 using System.Text.Json;
 using System.Threading.Tasks;
 using MudBlazor;
+using Microsoft.AspNetCore.Components.Rendering;
 
 
 namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic;
@@ -74,63 +75,63 @@ public class PersonCard : ComponentBase
         return "U";
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        __builder.OpenComponent<global::MudBlazor.MudCard>(0);
-        __builder.AddComponentParameter(1, "Elevation", 0);
-        __builder.AddComponentParameter(2, "Square", true);
-        __builder.AddComponentParameter(3, "Class", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String?>(Class));
-        __builder.AddComponentParameter(4, "Style", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String?>(Style));
-        __builder.AddAttribute(5, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+        builder.OpenComponent<MudCard>(0);
+        builder.AddComponentParameter(1, "Elevation", 0);
+        builder.AddComponentParameter(2, "Square", true);
+        builder.AddComponentParameter(3, "Class", Class);
+        builder.AddComponentParameter(4, "Style", Style);
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)(cardBuilder =>
         {
-            __builder2.OpenComponent<global::MudBlazor.MudCardHeader>(6);
-            __builder2.AddAttribute(7, "CardHeaderAvatar", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
+            cardBuilder.OpenComponent<MudCardHeader>(6);
+            cardBuilder.AddAttribute(7, "CardHeaderAvatar", (RenderFragment)(headerAvatarBuilder =>
             {
-                __builder3.OpenComponent<global::MudBlazor.MudAvatar>(8);
-                __builder3.AddComponentParameter(9, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
-                __builder3.AddComponentParameter(10, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled));
-                __builder3.AddAttribute(11, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
+                headerAvatarBuilder.OpenComponent<MudAvatar>(8);
+                headerAvatarBuilder.AddComponentParameter(9, "Color", Color.Primary);
+                headerAvatarBuilder.AddComponentParameter(10, "Variant", Variant.Filled);
+                headerAvatarBuilder.AddAttribute(11, "ChildContent", (RenderFragment)(avatarBuilder =>
                 {
                     // An empty or null avatar string renders the initial; a non-empty string is
                     // used as the image source as is.
                     if (!string.IsNullOrEmpty(AvatarBase64))
                     {
-                        __builder4.OpenComponent<global::MudBlazor.MudImage>(12);
-                        __builder4.AddComponentParameter(13, "Src", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.String?>(AvatarBase64));
-                        __builder4.AddComponentParameter(14, "Alt", "Avatar");
-                        __builder4.CloseComponent();
+                        avatarBuilder.OpenComponent<MudImage>(12);
+                        avatarBuilder.AddComponentParameter(13, "Src", AvatarBase64);
+                        avatarBuilder.AddComponentParameter(14, "Alt", "Avatar");
+                        avatarBuilder.CloseComponent();
                     }
                     else
                     {
-                        __builder4.AddContent(15, GetInitials());
+                        avatarBuilder.AddContent(15, GetInitials());
                     }
                 }));
-                __builder3.CloseComponent();
+                headerAvatarBuilder.CloseComponent();
             }));
-            __builder2.AddAttribute(16, "CardHeaderContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
+            cardBuilder.AddAttribute(16, "CardHeaderContent", (RenderFragment)(headerContentBuilder =>
             {
-                __builder3.OpenComponent<global::MudBlazor.MudText>(17);
-                __builder3.AddComponentParameter(18, "Typo", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.body2));
-                __builder3.AddAttribute(19, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
+                headerContentBuilder.OpenComponent<MudText>(17);
+                headerContentBuilder.AddComponentParameter(18, "Typo", Typo.body2);
+                headerContentBuilder.AddAttribute(19, "ChildContent", (RenderFragment)(nameBuilder =>
                 {
                     // Name and SurName are joined by one space; if either is null the other still
                     // shows, with a stray space.
-                    __builder4.AddContent(20, CurrentUser.Name);
-                    __builder4.AddContent(21, " ");
-                    __builder4.AddContent(22, CurrentUser.SurName);
+                    nameBuilder.AddContent(20, CurrentUser.Name);
+                    nameBuilder.AddContent(21, " ");
+                    nameBuilder.AddContent(22, CurrentUser.SurName);
                 }));
-                __builder3.CloseComponent();
-                __builder3.AddMarkupContent(23, "\n            ");
-                __builder3.OpenComponent<global::MudBlazor.MudText>(24);
-                __builder3.AddComponentParameter(25, "Typo", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.button));
-                __builder3.AddAttribute(26, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
+                headerContentBuilder.CloseComponent();
+                headerContentBuilder.AddMarkupContent(23, "\n            ");
+                headerContentBuilder.OpenComponent<MudText>(24);
+                headerContentBuilder.AddComponentParameter(25, "Typo", Typo.button);
+                headerContentBuilder.AddAttribute(26, "ChildContent", (RenderFragment)(phoneBuilder =>
                 {
-                    __builder4.AddContent(27, CurrentUser.PhoneNumber);
+                    phoneBuilder.AddContent(27, CurrentUser.PhoneNumber);
                 }));
-                __builder3.CloseComponent();
+                headerContentBuilder.CloseComponent();
             }));
-            __builder2.CloseComponent();
+            cardBuilder.CloseComponent();
         }));
-        __builder.CloseComponent();
+        builder.CloseComponent();
     }
 }
