@@ -324,7 +324,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Components
             // Try localization if localizer is provided
             if (_localizer != null)
             {
-                var tyoe = Status.GetType();
+                var type = Status.GetType();
                 // Try localization with provided prefix
                 var key = $"{LocalizationPrefix}:{statusStr}";
                 // Lookups run in order and the first found wins. For example, an enum value
@@ -337,7 +337,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Components
                 }
 
                 // Try localization with Enum prefix
-                key = $"Enum:{tyoe.Name}:{statusStr}";
+                key = $"Enum:{type.Name}:{statusStr}";
                 loc = _localizer[key];
                 if (!loc.ResourceNotFound)
                 {

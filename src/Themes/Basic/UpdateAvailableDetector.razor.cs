@@ -10,7 +10,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic
     /// </summary>
     public class UpdateAvailableDetector : ComponentBase, IDisposable
     {
-        [Inject] private IJSRuntime _jsRuntime { get; set; } = default!;
+        [Inject] private IJSRuntime JsRuntime { get; set; } = default!;
 
         private bool _newVersionAvailable;
         private DotNetObjectReference<UpdateAvailableDetector>? _objectReference;
@@ -46,7 +46,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic
         {
             // Hands script a reference to this component plus the callback name; script must call
             // OnUpdateAvailable by that name.
-            await _jsRuntime.InvokeAsync<object>(
+            await JsRuntime.InvokeAsync<object>(
                 "registerForUpdateAvailableNotification",
                 _objectReference = DotNetObjectReference.Create(this),
                 nameof(OnUpdateAvailable));
