@@ -83,7 +83,7 @@ public class SharedDataGrid<T> : ComponentBase
             gridBuilder.OpenComponent<MudDataGrid<T>>(3);
             // Items and ServerData are mutually exclusive: with OnServerData set the grid pages
             // through HandleServerData and gets no static list.
-            gridBuilder.AddComponentParameter(4, "Items", (IEnumerable<T>)(OnServerData == null ? _items : null));
+            gridBuilder.AddComponentParameter(4, "Items", OnServerData == null ? _items : null);
             gridBuilder.AddComponentParameter(5, "ServerData", OnServerData != null ? new Func<GridState<T>, CancellationToken, Task<GridData<T>>>(HandleServerData) : null);
             gridBuilder.AddComponentParameter(6, "Bordered", Bordered);
             gridBuilder.AddComponentParameter(7, "Striped", Striped);
@@ -371,7 +371,6 @@ public class SharedDataGrid<T> : ComponentBase
         _loading = true;
         var resp = await OnServerData.Invoke(state);
         _items = resp.Items.ToList();
-        _totalPageCount = resp.TotalItems;
 
         // TotalItems becomes a page count for the mobile pager; e.g. 45 items at page size 10 give
         // 5 pages.

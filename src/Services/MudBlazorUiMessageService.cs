@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Localization.Resources.AbpUi;
 using Microsoft.Extensions.Localization;
 using MudBlazor;
 using Volo.Abp.AspNetCore.Components.Messages;
@@ -14,9 +15,9 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Services;
 public class MudBlazorUiMessageService : IUiMessageService, IScopedDependency
 {
     private readonly IDialogService _dialogService;
-    private readonly IStringLocalizer<global::Localization.Resources.AbpUi.AbpUiResource> _localizer;
+    private readonly IStringLocalizer<AbpUiResource> _localizer;
 
-    public MudBlazorUiMessageService(IDialogService dialogService, IStringLocalizer<global::Localization.Resources.AbpUi.AbpUiResource> localizer)
+    public MudBlazorUiMessageService(IDialogService dialogService, IStringLocalizer<AbpUiResource> localizer)
     {
         _dialogService = dialogService;
         _localizer = localizer;

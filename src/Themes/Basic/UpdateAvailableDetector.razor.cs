@@ -18,7 +18,7 @@ namespace Volo.Abp.AspNetCore.Components.Web.MudBlazorTheme.Themes.Basic
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.AddMarkupContent(0, "<style>\n    .floating-update-button {\n  position: fixed;\n\n  right: 2rem;\n  bottom: 2rem;\n\n  padding: 1rem 1.5rem;\n\n  animation: fadein 2s ease-out;\n}\n\n@keyframes fadein {\n  from { right: -100%; }\n  to { right: 2rem; }\n}\n</style>");
-            if (_newVersionAvailable == true)
+            if (_newVersionAvailable)
             {
                 builder.AddMarkupContent(1, "<button type=\"button\" class=\"btn btn-warning shadow floating-update-button\" onclick=\"window.location.reload()\">\n        Một phiên bản mới của ứng dụng có sẵn. Nhấp vào đây để tải lại.\n    </button>");
             }
